@@ -196,6 +196,7 @@ public class MainMenu : MonoBehaviour
                     GameMenuUI gameMenu = UIManager.ShowDialog(UIManager.Instance.GameMenu) as GameMenuUI;
                     gameMenu.SaveLoadEnabled = false;
                     gameMenu.OnDone = () => {
+                        enabled = true;
                     };
                 }
                 break;

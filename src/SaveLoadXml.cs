@@ -123,6 +123,7 @@ public class SaveData
     public void SetGameState()
     {
         Game.World = new World();
+        if (CustomSaveData != null) CustomSaveData.Restore();
         Game.LoadGame(this);
 
         Game.World.GenerationSettings = WorldSettings;

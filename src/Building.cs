@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class Building
+{
+    public BuildingType Type;
+}

@@ -1,0 +1,10 @@
+public class CapturableTown : Town
+{
+    public bool Owned;
+    public int Alliance;
+
+    public void AdjustAllianceDirect(int amount)
+    {
+        Alliance += amount;
+    }
+}

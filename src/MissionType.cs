@@ -1,0 +1,8 @@
+public enum MissionType
+{
+    Clear,
+    ClearMini,
+    KillCreature,
+    FindArtifact,
+    Rescue,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PartyComponent : MonoBehaviour
+{
+    public Party Party;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerHud : MonoBehaviour
+{
+    public Party Party;
+}

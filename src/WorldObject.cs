@@ -1,0 +1,4 @@
+public class WorldObject
+{
+    public Point Position;
+}

@@ -1,0 +1,23 @@
+// A stand-in for the game engine, not the real thing.
+using System.IO;
+
+namespace UnityEngine;
+
+public static class Application
+{
+    internal static string m_pendingLevel;
+
+    public static string loadedLevelName { get; internal set; } = "";
+
+    public static int loadedLevel { get; internal set; }
+
+    public static string dataPath => Directory.GetCurrentDirectory() + "/Data";
+
+    public static bool isEditor => false;
+
+    public static void LoadLevel(string name) => m_pendingLevel = name;
+
+    public static void Quit() => Host.QuitRequested = true;
+
+    public static void OpenURL(string url) => Host.Print("OpenURL: " + url);
+}

@@ -1,0 +1,7 @@
+// A stand-in for the game engine, not the real thing.
+namespace UnityEngine;
+
+public class AudioListener : Behaviour
+{
+    public static float volume = 1;
+}

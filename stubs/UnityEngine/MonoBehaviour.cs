@@ -1,0 +1,40 @@
+// A stand-in for the game engine, not the real thing.
+using System.Collections;
+
+namespace UnityEngine;
+
+public class MonoBehaviour : Behaviour
+{
+    internal bool m_started;
+    internal int m_depth;
+
+    public Coroutine StartCoroutine(IEnumerator routine)
+    {
+        var coroutine = new Coroutine { m_owner = this, m_routine = routine };
+        Host.m_coroutines.Add(coroutine);
+        coroutine.Step();
+        return coroutine;
+    }
+
+    public void StopAllCoroutines() => Host.m_coroutines.RemoveAll(c => c.m_owner == this);
+}
+
+public sealed class Coroutine
+{
+    internal MonoBehaviour m_owner;
+    internal IEnumerator m_routine;
+    internal int m_frame;
+    internal bool m_done;
+
+    internal bool Waiting => m_frame == Time.frameCount || m_routine.Current is WWW www && !www.isDone || m_routine.Current is Coroutine inner && !inner.m_done;
+
+    internal void Step()
+    {
+        m_frame = Time.frameCount;
+        if (!m_routine.MoveNext())
+        {
+            m_done = true;
+            Host.m_coroutines.Remove(this);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// A stand-in for the game engine, not the real thing.
+namespace UnityEngine;
+
+public enum TextAlignment
+{
+    Left,
+    Center,
+    Right,
+}
