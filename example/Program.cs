@@ -31,7 +31,6 @@ public static class Program
                 case "level":
                     Application.LoadLevel(words[1]);
                     Host.Frame();
-                    Host.Frame();
                     break;
                 case "quit":
                     return;
@@ -39,6 +38,8 @@ public static class Program
                     Console.WriteLine("Commands: click X Y | key K | level NAME | quit");
                     continue;
             }
+            // One more frame shows the screen as it stands after the command, e.g. in a level just loaded.
+            Host.Frame();
             Print();
         }
     }

@@ -140,7 +140,15 @@ public static class Host
     internal static object Invoke(Component target, string name, object value = null)
     {
         MethodInfo method = Method(target.GetType(), name);
-        return method?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new[] { value }, null);
+        try
+        {
+            return method?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new[] { value }, null);
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+            return null;
+        }
     }
 
     static List<MonoBehaviour> Behaviours() => Scene().SelectMany(g => g.m_components).OfType<MonoBehaviour>().ToList();

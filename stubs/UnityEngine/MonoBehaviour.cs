@@ -31,7 +31,17 @@ public sealed class Coroutine
     internal void Step()
     {
         m_frame = Time.frameCount;
-        if (!m_routine.MoveNext())
+        bool more;
+        try
+        {
+            more = m_routine.MoveNext();
+        }
+        catch (System.Exception e)
+        {
+            Debug.LogException(e);
+            more = false;
+        }
+        if (!more)
         {
             m_done = true;
             Host.m_coroutines.Remove(this);
