@@ -4,9 +4,6 @@ public class TownUI : MonoBehaviour
 {
     public void BuildingSelected(Building building)
     {
-        var dialog = UIManager.ShowDialog(UIManager.Instance.DialogPrefab) as AdventureDialogUI;
-        dialog.Title = building.Type.Name;
-        dialog.Text = building.Type.Description;
-        dialog.Buttons = new[] { GameUI.OkButton };
+        UIManager.ShowMessage(building.Type.Name, building.Type.Description, null);
     }
 }

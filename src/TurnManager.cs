@@ -11,30 +11,15 @@ public enum AdventureResult
 
 public class TurnManager : MonoBehaviour
 {
-    private ButtonInfo m_settingsButton;
-
-    void Start()
-    {
-        m_settingsButton = GameUI.CreateButtonInfo("Game Settings", IconTypes.Settings);
-    }
-
     void OnGUI()
     {
         GameUI.Setup();
-        if (GameUI.Button(320 - GameUI.ButtonWidth - GameUI.ButtonSpacing, 240 - GameUI.ButtonHeight - GameUI.ButtonSpacing, m_settingsButton))
-        {
-            enabled = false;
-            UIManager.ShowDialog(UIManager.Instance.GameMenu).OnDone = () => enabled = true;
-        }
+        UIManager.SettingsButton(this);
     }
 
     public void ShowDialog(string title, string text, Action onDone)
     {
-        var dialog = UIManager.ShowDialog(UIManager.Instance.DialogPrefab) as AdventureDialogUI;
-        dialog.Title = title;
-        dialog.Text = text;
-        dialog.Buttons = new[] { GameUI.OkButton };
-        dialog.OnDone = onDone;
+        UIManager.ShowMessage(title, text, onDone);
     }
 
     public void ShowReward(string title, TownResources resources, List<Item> items, int xp)
