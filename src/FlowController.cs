@@ -29,6 +29,14 @@ public class FlowController : MonoBehaviour
         MovementSpeed = PlayerPrefs.GetFloat("MovementSpeed", 1);
     }
 
+    private void Update()
+    {
+        if (Game.World != null)
+        {
+            Game.TimeElapsed(Time.deltaTime);
+        }
+    }
+
     public void PlayMusic(AudioClip clip)
     {
         Music = clip;

@@ -133,7 +133,8 @@ public class AdventureTests : GameTest
         Host.Click(10, 20);
         Assert.Null(Control("Button", "Gold"));
         Host.Key("f12");
-        foreach (string label in new[] { "320 X 240 (1)", "Day 5", "Time 12", "Time 34", "(10.0, 220.0, 0.0)", "(10.0, 20.0)" })
+        Assert.True(Game.Stats.TimePlayed > 12 && Game.UniverseStats.TimePlayed > 34);
+        foreach (string label in new[] { "320 X 240 (1)", "Day 5", "Time " + Game.Stats.TimePlayed, "Time " + Game.UniverseStats.TimePlayed, "(10.0, 220.0, 0.0)", "(10.0, 20.0)" })
         {
             Assert.NotNull(Control("Label", label));
         }

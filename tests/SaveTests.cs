@@ -142,7 +142,7 @@ public class SaveTests : GameTest
         Assert.Equal(1, Game.Stats.MonstersKilled);
         Assert.Equal(3, Game.Stats.TimePlayed);
         Assert.Equal(killed + 2, Game.UniverseStats.MonstersKilled);
-        Assert.Equal(played + 5, Game.UniverseStats.TimePlayed);
+        Assert.Equal(played + 5, Game.UniverseStats.TimePlayed, 3);
     }
 
     [Fact]
