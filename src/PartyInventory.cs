@@ -13,11 +13,6 @@ public class PartyInventory : IEnumerable<Item>
         m_items.Add(item);
     }
 
-    public void Remove(Item item)
-    {
-        m_items.Remove(item);
-    }
-
     public List<string> Serialize()
     {
         return m_items.ConvertAll(item =>

@@ -13,8 +13,6 @@ public static class Application
 
     public static string dataPath => Directory.GetCurrentDirectory() + "/Data";
 
-    public static bool isEditor => false;
-
     public static void LoadLevel(string name) => m_pendingLevel = name;
 
     public static void Quit() => Host.QuitRequested = true;

@@ -6,8 +6,6 @@ namespace UnityEngine;
 public static class GUI
 {
     public static Color color = Color.white;
-    public static Color backgroundColor = Color.white;
-    public static Color contentColor = Color.white;
     public static bool enabled = true;
     public static int depth;
     public static GUISkin skin = new GUISkin();
@@ -38,8 +36,6 @@ public static class GUI
     public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => Slide("HorizontalSlider", position, value, 0, leftValue, rightValue);
 
     public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue) => Slide("HorizontalScrollbar", position, value, size, leftValue, rightValue);
-
-    public static void DrawTexture(Rect position, Texture image) => Record("Texture", position, image?.name);
 
     public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) => Record("Texture", position, image?.name);
 
@@ -85,7 +81,7 @@ public static class GUI
 
     internal static void Reset(int depth)
     {
-        color = backgroundColor = contentColor = Color.white;
+        color = Color.white;
         enabled = true;
         GUI.depth = depth;
         m_groups.Clear();

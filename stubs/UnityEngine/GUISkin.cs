@@ -5,8 +5,6 @@ public class GUISkin : ScriptableObject
 {
     public GUIStyle box = new GUIStyle { border = new RectOffset(4, 4, 4, 4) };
     public GUIStyle label = new GUIStyle();
-    public GUIStyle button = new GUIStyle();
-    public GUIStyle textArea = new GUIStyle();
     public GUIStyle verticalScrollbar = Fixed();
     public GUIStyle verticalScrollbarThumb = Fixed();
     public GUIStyle verticalScrollbarUpButton = Fixed();

@@ -5,13 +5,8 @@ public class GUIStyle
 {
     public RectOffset border = new RectOffset();
     public RectOffset overflow = new RectOffset();
-    public RectOffset padding = new RectOffset();
-    public RectOffset margin = new RectOffset();
     public float fixedWidth;
     public float fixedHeight;
-    public bool wordWrap;
-    public bool richText;
-    public int fontSize;
 
     public void Draw(Rect position, bool isHover, bool isActive, bool on, bool hasKeyboardFocus) => GUI.Record("Style", position, null);
 }

@@ -62,8 +62,6 @@ public sealed class GameObject : Object
 
     public T[] GetComponents<T>() where T : Component => m_components.OfType<T>().Where(c => c).ToArray();
 
-    public T GetComponentInChildren<T>() where T : Component => GetComponent<T>() ?? transform.Cast<Transform>().Select(t => t.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c);
-
     public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Send(methodName, null, options, false);
 
     public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Send(methodName, value, options, false);

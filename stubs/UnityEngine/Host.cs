@@ -39,7 +39,6 @@ public static class Host
     public static void Frame(Event input = null)
     {
         Time.frameCount++;
-        Time.time += Time.deltaTime;
         foreach (MonoBehaviour behaviour in Behaviours())
         {
             if (!behaviour.m_started && behaviour.enabled && behaviour)
@@ -110,7 +109,6 @@ public static class Host
         Application.m_pendingLevel = null;
         Application.loadedLevelName = "";
         Application.loadedLevel = 0;
-        Time.time = 0;
         Time.frameCount = 0;
         AudioListener.volume = 1;
         Input.mousePosition = Vector3.zero;

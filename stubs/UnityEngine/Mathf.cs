@@ -17,17 +17,7 @@ public static class Mathf
 
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 
-    public static float Clamp01(float value) => Clamp(value, 0, 1);
-
     public static int FloorToInt(float f) => (int)Math.Floor(f);
 
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-
-    public static int RoundToInt(float f) => (int)Math.Round(f);
-
-    public static int Abs(int value) => Math.Abs(value);
-
-    public static float Abs(float f) => Math.Abs(f);
-
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 }

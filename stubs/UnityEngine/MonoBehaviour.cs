@@ -15,8 +15,6 @@ public class MonoBehaviour : Behaviour
         coroutine.Step();
         return coroutine;
     }
-
-    public void StopAllCoroutines() => Host.m_coroutines.RemoveAll(c => c.m_owner == this);
 }
 
 public sealed class Coroutine

@@ -5,7 +5,5 @@ public static class Time
 {
     public static float deltaTime => 1 / 60f;
 
-    public static float time { get; internal set; }
-
     public static int frameCount { get; internal set; }
 }

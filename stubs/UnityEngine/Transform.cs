@@ -10,7 +10,7 @@ public class Transform : Component, IEnumerable
     internal readonly List<Transform> m_children = new List<Transform>();
     Transform m_parent;
     public Vector3 localPosition;
-    public Vector3 localScale = Vector3.one;
+    public Vector3 localScale = new Vector3(1, 1, 1);
 
     public Transform parent
     {
@@ -31,15 +31,9 @@ public class Transform : Component, IEnumerable
         set => localPosition = m_parent ? value - m_parent.position : value;
     }
 
-    public int childCount => m_children.Count;
-
     public int GetChildCount() => m_children.Count;
 
-    public Transform GetChild(int index) => m_children[index];
-
     public Transform FindChild(string name) => m_children.Find(c => c.name == name);
-
-    public Transform Find(string name) => FindChild(name);
 
     public IEnumerator GetEnumerator() => m_children.ToList().GetEnumerator();
 }

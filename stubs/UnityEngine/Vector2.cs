@@ -5,8 +5,6 @@ public record struct Vector2(float x, float y)
 {
     public static Vector2 zero => new Vector2(0, 0);
 
-    public static Vector2 one => new Vector2(1, 1);
-
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);

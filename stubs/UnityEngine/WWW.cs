@@ -23,6 +23,4 @@ public class WWW
     public byte[] bytes => m_task.IsCompletedSuccessfully ? m_task.Result : new byte[0];
 
     public string text => Encoding.UTF8.GetString(bytes);
-
-    public string error => m_task.IsFaulted ? m_task.Exception.InnerException.Message : null;
 }

@@ -1,6 +1,0 @@
-// A stand-in for the game engine, not the real thing.
-namespace UnityEngine;
-
-public class Texture2D : Texture
-{
-}
