@@ -30,7 +30,7 @@ public class BattleMenuTests : GameTest
     }
 
     [Fact]
-    public void SkillMenu_ListsUsableSkillsAndUsesThem()
+    public void SkillMenuListsUsableSkillsAndUsesThem()
     {
         StartGame();
         Character mage = BattleTests.Hero("Mage");
@@ -55,7 +55,7 @@ public class BattleMenuTests : GameTest
     [InlineData("0", 9)]
     [InlineData("A", 10)]
     [InlineData("Z", 35)]
-    public void SkillMenu_Hotkeys(string key, int index)
+    public void SkillMenuHotkeys(string key, int index)
     {
         StartGame();
         Character mage = BattleTests.Hero("Mage");
@@ -66,7 +66,7 @@ public class BattleMenuTests : GameTest
     }
 
     [Fact]
-    public void ItemMenu_ListsUsableItemsOfTheFilterAndChoosesOne()
+    public void ItemMenuListsUsableItemsOfTheFilterAndChoosesOne()
     {
         StartGame();
         var potion = new UsableItem { Name = "Potion", Skill = BattleTests.Find("Heal") };
@@ -97,7 +97,7 @@ public class BattleMenuTests : GameTest
     }
 
     [Fact]
-    public void LevelUp_SpendsPointsTeachesSkillAndChainsLevels()
+    public void LevelUpSpendsPointsTeachesSkillAndChainsLevels()
     {
         StartGame();
         Character mage = BattleTests.Hero("Mage");

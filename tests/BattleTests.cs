@@ -22,7 +22,7 @@ public class BattleTests : GameTest
     static BattleManager Battle() => GameObject.Find("AdventureManager").GetComponent<BattleManager>();
 
     [Fact]
-    public void BattleEvents_RunInOrderAndLog()
+    public void BattleEventsRunInOrderAndLog()
     {
         StartGame();
         Character hero = Hero("Fighter");
@@ -49,7 +49,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void SkillEvent_TurnsOwnerAnimatesAndRunsSkill()
+    public void SkillEventTurnsOwnerAnimatesAndRunsSkill()
     {
         StartGame();
         var player = new GameObject("Player");
@@ -75,7 +75,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void DirectDamage_QueuedOrAtOnce()
+    public void DirectDamageQueuedOrAtOnce()
     {
         StartGame();
         TutorialManager.SetState("CharacterHealed", false);
@@ -108,7 +108,7 @@ public class BattleTests : GameTest
     [InlineData("Fireball", 0, 1, 0, "Magic Affinity", SkillTargetingMode.Enemy, "Burns one enemy.\nMP cost: 1\n\n9 - 15 Damage")]
     [InlineData("Fireball", 1, 1, 0, "Magic Affinity", SkillTargetingMode.Enemy, "Burns one enemy.\nMP cost: 2\n\n15 - 23 Damage")]
     [InlineData("Heal", 0, 1, 0, "Healing Prayer", SkillTargetingMode.Friend, "Heals one friend.\nMP cost: 3\n\nHeals 12 - 17 HP")]
-    public void DirectDamage_CostRangeAndDescription(string name, int skillLevel, int level, int intelligence, string passive, SkillTargetingMode targeting, string expected)
+    public void DirectDamageCostRangeAndDescription(string name, int skillLevel, int level, int intelligence, string passive, SkillTargetingMode targeting, string expected)
     {
         StartGame();
         Character mage = Hero("Mage");
@@ -121,7 +121,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void RaiseDead_BringsTheFallenBackIntoBattle()
+    public void RaiseDeadBringsTheFallenBackIntoBattle()
     {
         StartGame();
         Character cleric = Hero("Cleric"), fighter = Hero("Fighter", 0);
@@ -137,7 +137,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void RaiseDead_UsableOnlyWithAFallenMember()
+    public void RaiseDeadUsableOnlyWithAFallenMember()
     {
         StartGame();
         Character cleric = Hero("Cleric"), fighter = Hero("Fighter", 0);
@@ -158,7 +158,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void MonsterBehaviour_ChecksEveryConditionAndDoubleBuff()
+    public void MonsterBehaviourChecksEveryConditionAndDoubleBuff()
     {
         Monster self = Foe("Self", 50), enemy = Foe("Enemy", 50);
         var allies = new List<Creature> { self };
@@ -184,7 +184,7 @@ public class BattleTests : GameTest
     [InlineData(SkillTargetingMode.Friend | SkillTargetingMode.All, "S,A")]
     [InlineData(SkillTargetingMode.Enemy | SkillTargetingMode.All, "E,F")]
     [InlineData(SkillTargetingMode.Enemy | SkillTargetingMode.Self, "E|F|")]
-    public void MonsterBehaviour_TargetsByMode(SkillTargetingMode mode, string expected)
+    public void MonsterBehaviourTargetsByMode(SkillTargetingMode mode, string expected)
     {
         Monster self = Foe("S", 9);
         var allies = new List<Creature> { self, Foe("A", 9), Foe("a", 0) };
