@@ -18,8 +18,12 @@ public static class PlayerPrefs
 
     static void Set(string key, IConvertible value)
     {
-        Values[key] = value.ToString(CultureInfo.InvariantCulture);
-        Save();
+        string text = value.ToString(CultureInfo.InvariantCulture);
+        if (!Values.TryGetValue(key, out string old) || old != text)
+        {
+            Values[key] = text;
+            Save();
+        }
     }
 
     public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
