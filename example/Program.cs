@@ -6,7 +6,7 @@ using UnityEngine;
 // input, runs a frame for it and prints the screen as text.
 public static class Program
 {
-    private static int m_printedLog;
+    private static int s_printedLog;
 
     public static void Main()
     {
@@ -32,10 +32,13 @@ public static class Program
                     Application.LoadLevel(words[1]);
                     Host.Frame();
                     break;
+                case "wait":
+                    Host.Frame();
+                    break;
                 case "quit":
                     return;
                 default:
-                    Console.WriteLine("Commands: click X Y | key K | level NAME | quit");
+                    Console.WriteLine("Commands: click X Y | key K | level NAME | wait | quit");
                     continue;
             }
             // One more frame shows the screen as it stands after the command, e.g. in a level just loaded.
@@ -57,9 +60,9 @@ public static class Program
             string text = (control.Text ?? string.Empty).Replace("\n", "\\n");
             Console.WriteLine(string.Format("{0} \"{1}\" ({2},{3},{4},{5}){6}", control.Kind, text, r.x, r.y, r.width, r.height, control.Enabled ? string.Empty : " disabled"));
         }
-        for (; m_printedLog < Host.Log.Count; m_printedLog++)
+        for (; s_printedLog < Host.Log.Count; s_printedLog++)
         {
-            Console.WriteLine("log: " + Host.Log[m_printedLog]);
+            Console.WriteLine("log: " + Host.Log[s_printedLog]);
         }
     }
 }

@@ -8,7 +8,7 @@ public static class Scenes
 {
     public const string Version = "1.0";
 
-    private static readonly string[] m_menuSprites =
+    private static readonly string[] s_menuSprites =
     {
         "mainmenu_new", "mainmenu_new_selected", "continue", "continue_selected",
         "loadgame", "loadgame_selected", "credits", "credits_selected",
@@ -148,9 +148,9 @@ public static class Scenes
     {
         var go = new GameObject("MainMenu");
         float[] ys = { 100, 100, 120, 120, 140, 140, 160, 160 };
-        for (int i = 0; i < m_menuSprites.Length; i++)
+        for (int i = 0; i < s_menuSprites.Length; i++)
         {
-            var sprite = new GameObject(m_menuSprites[i]);
+            var sprite = new GameObject(s_menuSprites[i]);
             sprite.transform.parent = go.transform;
             sprite.transform.localPosition = new Vector3(110, ys[i], 100);
             sprite.transform.localScale = new Vector3(100, 16, 1);
@@ -170,6 +170,15 @@ public static class Scenes
         menu.SaveSlotWidth = 115;
         menu.SaveSlotHeight = 36;
         menu.SaveSlotSpacing = 8;
+
+        // The update check runs only where a setting gives the address of the version file.
+        string updateUrl = Environment.GetEnvironmentVariable("UPDATE_URL");
+        if (!string.IsNullOrEmpty(updateUrl))
+        {
+            var updater = new GameObject("GameUpdater").AddComponent<GameUpdater>();
+            updater.VersionURL = updateUrl;
+            updater.VersionUpdateDialog = UIManager.Instance.DialogPrefab;
+        }
     }
 
     private static void BuildGame()

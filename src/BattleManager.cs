@@ -1,32 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public abstract class BattleEvent
-{
-    public Creature Owner;
-
-    protected BattleEvent(Creature owner, bool usesTurn)
-    {
-        Owner = owner;
-    }
-
-    public abstract void Execute(BattleManager manager);
-}
-
-public abstract class BattleEventTargeted : BattleEvent
-{
-    public List<Creature> Targets;
-
-    protected BattleEventTargeted(Creature owner, Creature target) : this(owner, new List<Creature> { target })
-    {
-    }
-
-    protected BattleEventTargeted(Creature owner, List<Creature> targets) : base(owner, true)
-    {
-        Targets = targets;
-    }
-}
-
 public class BattleManager : MonoBehaviour
 {
     public List<Creature> Players = new List<Creature>();

@@ -18,4 +18,11 @@ public class ClassManager : MonoBehaviour
     {
         return Skills.Find(s => s.Name == name && s.Level == level);
     }
+
+    // A skill saved as "Name#Level".
+    public Skill FindSavedSkill(string saved)
+    {
+        int i = saved.LastIndexOf('#');
+        return FindSkill(saved.Substring(0, i), int.Parse(saved.Substring(i + 1)));
+    }
 }

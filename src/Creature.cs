@@ -12,7 +12,6 @@ public enum CreatureStatus
 public enum DamageTypes
 {
     Neutral,
-    Physical,
     Fire,
     Light,
 }
@@ -40,14 +39,7 @@ public class Creature
     public string[] SavedSkills
     {
         get { return Skills.Select(s => s.Name + "#" + s.Level).ToArray(); }
-        set
-        {
-            Skills = value.Select(v =>
-            {
-                int i = v.LastIndexOf('#');
-                return ClassManager.Instance.FindSkill(v.Substring(0, i), int.Parse(v.Substring(i + 1)));
-            }).ToList();
-        }
+        set { Skills = value.Select(ClassManager.Instance.FindSavedSkill).ToList(); }
     }
 
     public bool HasBuff(Skill skill)

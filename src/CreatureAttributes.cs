@@ -4,7 +4,6 @@ public enum Attribute
     Dexterity,
     Constitution,
     Intelligence,
-    Wisdom,
 }
 
 public class CreatureAttributes

@@ -58,7 +58,7 @@ public class Dungeon : MonoBehaviour
             player.AddComponent<PartyComponent>().Party = parties[i].Party;
             var hud = player.AddComponent<PlayerHud>();
             hud.Party = parties[i].Party;
-            hud.enabled = i == activeParty;
+            hud.enabled = activeParty >= 0 && parties[i] == Game.World.Parties[activeParty];
             player.AddComponent<GridTransform>();
         }
 
@@ -66,12 +66,9 @@ public class Dungeon : MonoBehaviour
         {
             var group = AddChild("Monsters " + i, transform);
             group.position = new Vector3(i / NumFloors * TowerSpacing, i % NumFloors * FloorHeight, 0);
-            var party = group.gameObject.AddComponent<PartyComponent>().Party = new Party();
             for (int j = 0; j < MonstersPerGroup; ++j)
             {
-                var monster = new Monster { Name = "Monster", Stats = new CreatureState { HP = 10, MaxHP = 10 } };
-                monster.Object = AddChild(monster.Name, group).gameObject;
-                party.Members.Add(monster);
+                AddChild("Monster", group);
             }
             m_monsters.Add(group);
         }

@@ -23,6 +23,7 @@ public class FlowController : MonoBehaviour
     {
         Instance = this;
         DontDestroyOnLoad(gameObject);
+        Game.NewGame();
         AudioListener.volume = PlayerPrefs.GetFloat("Volume", 1);
         MusicVolume = PlayerPrefs.GetFloat("MusicVolume", 1);
         SoundVolume = PlayerPrefs.GetFloat("SoundVolume", 1);
@@ -31,7 +32,7 @@ public class FlowController : MonoBehaviour
 
     private void Update()
     {
-        if (Game.World != null)
+        if (Application.loadedLevelName == "Game")
         {
             Game.TimeElapsed(Time.deltaTime);
         }

@@ -52,7 +52,7 @@ public static class GameUI
 
     public static TextureAtlas Icons;
 
-    private static readonly Stack<Vector2> m_groups = new Stack<Vector2>();
+    private static readonly Stack<Vector2> s_groups = new Stack<Vector2>();
 
     public static float Scale
     {
@@ -70,7 +70,7 @@ public static class GameUI
 
     public static Vector2 GroupOffset
     {
-        get { return m_groups.Count > 0 ? m_groups.Peek() : Vector2.zero; }
+        get { return s_groups.Count > 0 ? s_groups.Peek() : Vector2.zero; }
     }
 
     public static ButtonInfo OkButton
@@ -103,7 +103,7 @@ public static class GameUI
 
     public static void Click()
     {
-        // The click sound: the stand-in plays no audio.
+        // The click sound: there is no clip or audio output here, so it plays nothing.
     }
 
     public static Rect Label(float x, float y, string text)
@@ -235,13 +235,13 @@ public static class GameUI
     public static void BeginGroup(Rect rect)
     {
         GUI.BeginGroup(rect);
-        m_groups.Push(GroupOffset + new Vector2(rect.x, rect.y));
+        s_groups.Push(GroupOffset + new Vector2(rect.x, rect.y));
     }
 
     public static void EndGroup()
     {
         GUI.EndGroup();
-        m_groups.Pop();
+        s_groups.Pop();
     }
 
     public static void DrawBattleProfile(Creature creature, float x, float y, bool showBox, bool showStats)

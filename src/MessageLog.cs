@@ -8,7 +8,7 @@ public class MessageLog : MonoBehaviour
     public static List<string> Messages = new List<string>();
     public static string Status = string.Empty;
 
-    private static List<Color> m_colors = new List<Color>();
+    private static List<Color> s_colors = new List<Color>();
 
     public static void AddMessage(string text)
     {
@@ -18,13 +18,13 @@ public class MessageLog : MonoBehaviour
     public static void AddMessage(string text, Color color)
     {
         Messages.Add(text);
-        m_colors.Add(color);
+        s_colors.Add(color);
     }
 
     public static void ClearMessages()
     {
         Messages.Clear();
-        m_colors.Clear();
+        s_colors.Clear();
     }
 
     public static void ClearStatus()
@@ -44,7 +44,7 @@ public class MessageLog : MonoBehaviour
         for (int i = first; i < Messages.Count; i++)
         {
             y += 8;
-            GUI.color = m_colors[i];
+            GUI.color = s_colors[i];
             GameUI.Label(4, y, Messages[i]);
         }
         GUI.color = Color.white;

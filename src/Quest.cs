@@ -1,10 +1,9 @@
 public class Quest
 {
-    public string Title;
     public Point Position;
     public bool Completed;
 
-    public virtual void Complete()
+    public void Complete()
     {
         Completed = true;
     }

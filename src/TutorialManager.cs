@@ -5,7 +5,7 @@ public class TutorialManager : MonoBehaviour
 {
     public static TutorialManager Instance;
 
-    private static Dictionary<string, bool> m_states = new Dictionary<string, bool>();
+    private static Dictionary<string, bool> s_states = new Dictionary<string, bool>();
 
     private void Awake()
     {
@@ -14,12 +14,12 @@ public class TutorialManager : MonoBehaviour
 
     public static void SetState(string name, bool state)
     {
-        m_states[name] = state;
+        s_states[name] = state;
     }
 
     public bool CheckState(string name)
     {
         bool state;
-        return m_states.TryGetValue(name, out state) && state;
+        return s_states.TryGetValue(name, out state) && state;
     }
 }

@@ -4,10 +4,10 @@ public class UsableItem : Item
 {
     [XmlIgnore] public Skill Skill;
 
-    // The skill is saved by name and found again through the ClassManager.
+    // The skill is saved as "Name#Level" and found again through the ClassManager.
     public string SkillName
     {
-        get { return Skill == null ? null : Skill.Name; }
-        set { Skill = ClassManager.Instance.FindSkill(value, 0); }
+        get { return Skill == null ? null : Skill.Name + "#" + Skill.Level; }
+        set { Skill = ClassManager.Instance.FindSavedSkill(value); }
     }
 }

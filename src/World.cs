@@ -19,26 +19,21 @@ public class TownResources
 
 public class TileMap
 {
-    public int Width;
-    public int Height;
     public int[] Data = new int[0];
 
     public static TileMap RemapTiles(TileMap terrain, int[] binding)
     {
-        return new TileMap { Width = terrain.Width, Height = terrain.Height, Data = terrain.Data.Select(v => binding[v]).ToArray() };
+        return new TileMap { Data = terrain.Data.Select(v => binding[v]).ToArray() };
     }
 }
 
 public class WorldNotification
 {
-    public int Turn;
-    public string Text;
 }
 
 public class WorldParty
 {
     public Party Party;
-    public Point Position;
 }
 
 public class World

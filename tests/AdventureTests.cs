@@ -18,6 +18,7 @@ public class AdventureTests : GameTest
         m_heroes = new[] { Hero(30), Hero(0) };
         var party = new WorldParty { Party = new Party() };
         party.Party.Members.AddRange(m_heroes);
+        Game.World.Parties.Add(party);
         var dungeon = new DungeonWorldObject { Level = level, Mission = mission, Position = new Point(2, 3) };
         GameObject.Find("WorldUI").GetComponent<WorldUI>().LoadDungeon(new List<WorldParty> { party }, 0, dungeon);
         Host.Frame();

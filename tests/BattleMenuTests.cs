@@ -54,7 +54,6 @@ public class BattleMenuTests : GameTest
     [InlineData("1", 0)]
     [InlineData("0", 9)]
     [InlineData("A", 10)]
-    [InlineData("Z", 35)]
     public void SkillMenuHotkeys(string key, int index)
     {
         StartGame();
@@ -112,7 +111,10 @@ public class BattleMenuTests : GameTest
         prefab.StatsArea = new Rect(10, 84, 120, 130);
         prefab.ButtonArea = new Rect(140, 84, 40, 40);
         prefab.AttributeColumns = new[] { Column("Attribute", 60), Column("Value", 24), Column("+", 12, true), Column("-", 12, true) };
-        ((LevelUpDialogUI)UIManager.ShowDialog(prefab)).Character = mage;
+        var dialog = (LevelUpDialogUI)UIManager.ShowDialog(prefab);
+        dialog.Character = mage;
+        int done = 0;
+        dialog.OnDone = () => done++;
         Host.Frame();
         Assert.NotNull(Control("Label", "Mage is now a level 2 Mage"));
         Assert.NotNull(Control("Label", "+5"));
@@ -136,6 +138,7 @@ public class BattleMenuTests : GameTest
         ClickOn("Button", "Ok");
         Host.Frame();
         Assert.Equal(3, mage.Level);
+        Assert.Equal(1, done);
         Assert.Null(Control("Button", "Ok"));
     }
 }

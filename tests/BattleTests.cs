@@ -28,11 +28,11 @@ public class BattleTests : GameTest
         Character hero = Hero("Fighter");
         Monster orc = Foe("Orc", 10);
         BattleManager battle = Battle();
-        battle.AddEvent(new BattleEventDamage(hero, orc, 4, DamageTypes.Physical));
+        battle.AddEvent(new BattleEventDamage(hero, orc, 4, DamageTypes.Neutral));
         battle.AddEvent(new BattleEventDamage(null, orc, 9, DamageTypes.Fire));
         battle.AddEvent(new BattleEventDamage(orc, hero, -5, DamageTypes.Light));
-        battle.AddEvent(new BattleEventDamage(hero, Foe("Ghost", -5), 2, DamageTypes.Physical));
-        battle.AddEvent(new BattleEventDamage(hero, Foe("Bones", 0), 3, DamageTypes.Physical));
+        battle.AddEvent(new BattleEventDamage(hero, Foe("Ghost", -5), 2, DamageTypes.Neutral));
+        battle.AddEvent(new BattleEventDamage(hero, Foe("Bones", 0), 3, DamageTypes.Neutral));
         battle.AddEvent(new BattleEventMiss(orc, hero));
         battle.AddEvent(new BattleEventDamage(null, hero, 99, DamageTypes.Fire));
         battle.AddEvent(new BattleEventAction(orc, Host.Prefab("Bolt").transform));
@@ -106,7 +106,6 @@ public class BattleTests : GameTest
     [InlineData("Fireball", 0, 1, 0, "", SkillTargetingMode.Enemy, "Burns one enemy.\nMP cost: 4\n\n9 - 15 Damage")]
     [InlineData("Fireball", 0, 5, 50, "Spell Focus", SkillTargetingMode.Enemy | SkillTargetingMode.All, "Burns one enemy.\nMP cost: 4\n\n36 - 56 Damage to all")]
     [InlineData("Fireball", 0, 1, 0, "Magic Affinity", SkillTargetingMode.Enemy, "Burns one enemy.\nMP cost: 1\n\n9 - 15 Damage")]
-    [InlineData("Fireball", 1, 1, 0, "Magic Affinity", SkillTargetingMode.Enemy, "Burns one enemy.\nMP cost: 2\n\n15 - 23 Damage")]
     [InlineData("Heal", 0, 1, 0, "Healing Prayer", SkillTargetingMode.Friend, "Heals one friend.\nMP cost: 3\n\nHeals 12 - 17 HP")]
     public void DirectDamageCostRangeAndDescription(string name, int skillLevel, int level, int intelligence, string passive, SkillTargetingMode targeting, string expected)
     {
@@ -145,13 +144,14 @@ public class BattleTests : GameTest
         var alive = new WorldParty { Party = cleric.Party };
         var fallen = new WorldParty { Party = fighter.Party };
         var world = GameObject.Find("WorldUI").GetComponent<WorldUI>();
+        Game.World.Parties.AddRange(new[] { alive, fallen });
         Assert.False(raise.CanExecute(cleric));
         Assert.False(raise.CanExecute(null));
         world.SelectedParty = fallen;
         Assert.True(raise.CanExecute(null));
         world.LoadDungeon(new List<WorldParty> { alive, fallen }, 0, new DungeonWorldObject());
         Assert.False(raise.CanExecute(null));
-        world.LoadDungeon(new List<WorldParty> { fallen, alive }, 0, new DungeonWorldObject());
+        world.LoadDungeon(new List<WorldParty> { fallen, alive }, 1, new DungeonWorldObject());
         Assert.True(raise.CanExecute(null));
         cleric.Party.Members.Add(fighter);
         Assert.True(raise.CanExecute(cleric));

@@ -132,15 +132,21 @@ public class ListTests : GameTest
         Assert.Equal("B", clicked);
     }
 
-    private GameUpdater StartUpdater(string version)
+    // The main menu as the program starts it with UPDATE_URL pointing at a local folder.
+    private GameObject StartUpdater(string version)
     {
+        string server = Directory.CreateDirectory(Path.Combine(Folder, "server")).FullName + "/";
+        File.WriteAllText(server + "version_win.txt", version + "\nfile://" + server + "\npatch.zip\nFixes\nMore maps\n");
+        File.WriteAllBytes(server + "patch.zip", new byte[] { 1, 2, 3 });
+        Environment.SetEnvironmentVariable("UPDATE_URL", "file://" + server);
         StartMainMenu();
-        File.WriteAllText("version_win.txt", version + "\nfile://" + Folder + "/\npatch.zip\nFixes\nMore maps\n");
-        File.WriteAllBytes("patch.zip", new byte[] { 1, 2, 3 });
-        var updater = new GameObject("Updater").AddComponent<GameUpdater>();
-        updater.VersionURL = "file://" + Folder + "/";
-        updater.VersionUpdateDialog = UIManager.Instance.DialogPrefab;
-        return updater;
+        Environment.SetEnvironmentVariable("UPDATE_URL", null);
+        return GameObject.Find("GameUpdater");
+    }
+
+    private static bool DialogShown()
+    {
+        return GameObject.FindSceneObjectsOfType(typeof(AdventureDialogUI)).Length > 0;
     }
 
     private static void Until(Func<bool> done)
@@ -164,10 +170,11 @@ public class ListTests : GameTest
             Assert.NotNull(Control("Label", "A new version is available.\n\nCurrent Version 1.0\nNew Version     1.1\n\nDo you wish to download?\n\nFixes\nMore maps"));
             ClickOn("Button", "Ok");
             Until(() => Control("Label", "Download Complete\n\nClick to begin patching...") != null);
-            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes("\\hobl/patch.zip"));
+            string patch = Directory.GetFiles(Folder, "patch.zip", SearchOption.AllDirectories).Single(f => !f.Contains("server"));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(patch));
             ClickOn("Button", "Ok");
             Assert.False(Host.QuitRequested);
-            Assert.Null(GameObject.FindObjectOfType(typeof(AdventureDialogUI)));
+            Assert.False(DialogShown());
         }
         finally
         {
@@ -178,10 +185,10 @@ public class ListTests : GameTest
     [Fact]
     public void UpdaterWithSameVersionClosesWithoutDialog()
     {
-        GameUpdater updater = StartUpdater("1.0");
+        GameObject updater = StartUpdater("1.0");
         Until(() => !updater);
         Assert.False(updater);
         Assert.Contains("Version Up To Date 1.0\n", Host.Log);
-        Assert.Null(GameObject.FindObjectOfType(typeof(AdventureDialogUI)));
+        Assert.False(DialogShown());
     }
 }

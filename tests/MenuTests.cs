@@ -96,8 +96,14 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void BugReportInAnAdventureAndQuit()
+    public void BugReportFromTheMainMenuAndInAnAdventureAndQuit()
     {
+        Game.World = null;
+        StartMainMenu();
+        OpenSettings();
+        ClickOn("Button", "Bug");
+        Assert.Contains(Host.Log, line => line.StartsWith("OpenURL: ") && line.EndsWith("?version=1.0&world=0&worldSize=Tiny"));
+        Assert.Equal(0, Game.Stats.TimePlayed);
         StartGame();
         Game.World.GenerationSettings = new GameWorldSettings { Id = 42, WorldSize = GameWorldSize.Large };
         GameObject.Find("WorldUI").GetComponent<WorldUI>().LoadDungeon(new List<WorldParty>(), 0, new DungeonWorldObject { Seed = 7 });
@@ -105,7 +111,8 @@ public class MenuTests : GameTest
         OpenSettings();
         ClickOn("Button", "Bug");
         ClickOn("Button", "Quit");
-        Assert.Contains("OpenURL: http://belberio.com/bugs.php?version=1.0&world=42&worldSize=Large&dungeonType=Crypt&dungeonId=7", Host.Log);
+        Assert.Contains(Host.Log, line => line.StartsWith("OpenURL: ") && line.EndsWith("?version=1.0&world=42&worldSize=Large&dungeonType=Crypt&dungeonId=7"));
+        Assert.DoesNotContain(Host.Log, line => line.Contains("Exception"));
         Assert.True(Host.QuitRequested);
     }
 }

@@ -38,21 +38,22 @@ public class SaveTests : GameTest
     {
         StartGame();
         FlowController.Instance.SaveSlot = 1;
+        FlowController.Instance.WorldTextures.Entries.Reverse();
         Host.Key("f12");
         ClickOn("Button", "Gold");
         Game.AddFame(700);
         Game.Karma = -3;
         Game.MonsterKilled();
         World world = Game.World;
-        world.Terrain = new TileMap { Width = 3, Height = 1, Data = new[] { 1, 2, 4 } };
+        world.Terrain = new TileMap { Data = new[] { 1, 2, 4 } };
         world.TileState = new byte[] { 0, 1, 2 };
         world.Objects.Add(new DungeonWorldObject { Position = new Point(2, 0), Seed = 9 });
         var hero = new Character { Name = "Ann", ClassName = "Mage" };
         hero.Skills.Add(ClassManager.Instance.FindSkill("Fireball", 1));
         world.Parties.Add(new WorldParty { Party = new Party { Members = { hero } } });
         Game.Inventory.Add(new EquippableItem { Name = "Sword", State = new CreatureState { Attack = 3 } });
-        Game.Inventory.Add(new UsableItem { Name = "Potion", SkillName = "Heal" });
-        QuestManager.Instance.Quests.Add(new Quest { Title = "Find" });
+        Game.Inventory.Add(new UsableItem { Name = "Scroll", Skill = ClassManager.Instance.FindSkill("Fireball", 1) });
+        QuestManager.Instance.Quests.Add(new WorldQuest { Position = new Point(4, 4) });
         Settings("Save");
         Game.NewGame();
         Settings("Load");
@@ -61,17 +62,19 @@ public class SaveTests : GameTest
         Assert.Equal(700, Game.Fame);
         Assert.Equal(-3, Game.Karma);
         Assert.Equal(1, Game.Stats.MonstersKilled);
-        Assert.Equal(new[] { 1, 2, 4 }, Game.World.Tiles.Data);
+        Assert.Equal(new[] { 3, 2, 0 }, Game.World.Tiles.Data);
         Assert.Equal("Mage", loaded.Class.Name);
         Assert.Same(ClassManager.Instance.FindSkill("Fireball", 1), loaded.Skills.Single());
         Assert.Same(Game.World.Parties[0].Party, loaded.Party);
-        Assert.Equal(new[] { "Sword", "Potion" }, Game.Inventory.Select(i => i.Name));
-        Assert.Equal("Find", QuestManager.Instance.Quests.Single().Title);
+        Assert.Equal(new[] { "Sword", "Scroll" }, Game.Inventory.Select(i => i.Name));
+        Assert.Same(ClassManager.Instance.FindSkill("Fireball", 1), ((UsableItem)Game.Inventory.Last()).Skill);
+        Assert.Equal(new Point(4, 4), Assert.IsType<WorldQuest>(QuestManager.Instance.Quests.Single()).Position);
         SaveLoadXml.SaveGameFile("again");
         Assert.Equal(Body("game_1.game"), Body("again"));
     }
 
-    // Version 0 writes no header; the file's Fame field says 50, its WorldDB values 700.
+    // Version 0 writes no header; the file's Fame field says 50, its WorldDB values 700. Only the
+    // second world party is in the adventure.
     [Theory]
     [InlineData(16, 700, GameMode.Adventure)]
     [InlineData(14, 700, GameMode.World)]
@@ -83,9 +86,9 @@ public class SaveTests : GameTest
         Game.AddFame(700);
         var party = new WorldParty { Party = new Party() };
         var dungeon = new DungeonWorldObject { Position = new Point(1, 1), Seed = 5 };
-        Game.World.Parties.Add(party);
+        Game.World.Parties.AddRange(new[] { new WorldParty { Party = new Party() }, party });
         Game.World.Objects.Add(dungeon);
-        GameObject.Find("WorldUI").GetComponent<WorldUI>().LoadDungeon(new List<WorldParty> { party }, 0, dungeon);
+        GameObject.Find("WorldUI").GetComponent<WorldUI>().LoadDungeon(new List<WorldParty> { party }, 1, dungeon);
         SaveLoadXml.SaveGame(2);
         string body = string.Join("\n", File.ReadLines("game_2.game").Skip(1)).Replace("<Fame>700</Fame>", "<Fame>50</Fame>");
         File.WriteAllText("game_2.game", (version > 0 ? "V:" + version + ",\n" : "") + body);
@@ -94,7 +97,7 @@ public class SaveTests : GameTest
         Assert.Equal(fame, Game.Fame);
         Assert.Equal(mode, Game.CurrentMode);
         Transform player = Dungeon.Instance.GetActivePlayer();
-        Assert.Equal(mode == GameMode.Adventure, player != null && player.GetComponent<PartyComponent>().Party == Game.World.Parties[0].Party);
+        Assert.Equal(mode == GameMode.Adventure, player != null && player.GetComponent<PartyComponent>().Party == Game.World.Parties[1].Party);
     }
 
     [Fact]

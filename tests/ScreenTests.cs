@@ -85,7 +85,7 @@ public class ScreenTests : GameTest
     {
         StartGame();
         var town = GameObject.Find("TownUI").transform;
-        BuildingUI tavern = AddBuilding(town, 0, 1);
+        AddBuilding(town, 0, 1);
         AddBuilding(town, -400, 0);
         Host.Frame(new Event { type = EventType.MouseDrag, mousePosition = new Vector2(160, 120) });
         Host.Frame();
@@ -96,21 +96,23 @@ public class ScreenTests : GameTest
         Host.Frame(new Event { type = EventType.MouseDrag, mousePosition = new Vector2(200, 120) });
         Host.Frame();
         Assert.NotNull(Control("Box", "Empty Lot"));
-        tavern.SendMessage("OnMouseUpAsButton");
+        Host.Click(100, 120);
+        Assert.Null(Control("Label", "Tavern"));
+        Host.Click(160, 120);
         Host.Frame();
         Assert.NotNull(Control("Label", "Tavern"));
         Assert.NotNull(Control("Label", BuildingType.GetTypes()[1].Description));
     }
 
-    private static BuildingUI AddBuilding(Transform town, float x, int type)
+    // A town scene's building: its collider holds the rect the town camera shows it in.
+    private static void AddBuilding(Transform town, float x, int type)
     {
         var go = new GameObject("Building");
         go.transform.parent = town;
         go.transform.localPosition = new Vector3(x, 0, 0);
         go.transform.localScale = new Vector3(20, 1, 20);
-        var ui = go.AddComponent<BuildingUI>();
-        ui.Building = new Building { Type = BuildingType.GetTypes()[type] };
-        return ui;
+        go.AddComponent<BuildingUI>().Building = new Building { Type = BuildingType.GetTypes()[type] };
+        go.AddComponent<Collider>().ScreenRect = new Rect((1600 - x) / 10 - 10, 110, 20, 20);
     }
 
     [Fact]

@@ -5,7 +5,7 @@ namespace UnityEngine;
 
 public static class Application
 {
-    internal static string m_pendingLevel;
+    internal static string s_pendingLevel;
 
     public static string loadedLevelName { get; internal set; } = "";
 
@@ -13,7 +13,7 @@ public static class Application
 
     public static string dataPath => Directory.GetCurrentDirectory() + "/Data";
 
-    public static void LoadLevel(string name) => m_pendingLevel = name;
+    public static void LoadLevel(string name) => s_pendingLevel = name;
 
     public static void Quit() => Host.QuitRequested = true;
 

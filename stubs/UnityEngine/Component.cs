@@ -23,11 +23,5 @@ public class Component : Object
 
     public T GetComponent<T>() where T : Component => m_gameObject.GetComponent<T>();
 
-    public T[] GetComponents<T>() where T : Component => m_gameObject.GetComponents<T>();
-
     public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.SendMessage(methodName, options);
-
-    public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.SendMessage(methodName, value, options);
-
-    public void BroadcastMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.BroadcastMessage(methodName, options);
 }

@@ -11,18 +11,8 @@ public enum EventType
     KeyDown,
     KeyUp,
     Repaint,
-    Layout,
     Used,
     Ignore,
-}
-
-[Flags]
-public enum EventModifiers
-{
-    None = 0,
-    Shift = 1,
-    Control = 2,
-    Alt = 4,
 }
 
 public enum KeyCode
@@ -41,7 +31,6 @@ public class Event
 {
     public static Event current;
     public EventType type;
-    public EventModifiers modifiers;
     public KeyCode keyCode;
     public char character;
     public Vector2 mousePosition;
@@ -64,7 +53,7 @@ public class Event
         };
     }
 
-    public override bool Equals(object obj) => obj is Event other && other.type == type && other.modifiers == modifiers && (isKey ? other.keyCode == keyCode : other.mousePosition == mousePosition);
+    public override bool Equals(object obj) => obj is Event other && other.type == type && (isKey ? other.keyCode == keyCode : other.mousePosition == mousePosition);
 
-    public override int GetHashCode() => HashCode.Combine(type, modifiers, isKey ? (int)keyCode : mousePosition.GetHashCode());
+    public override int GetHashCode() => HashCode.Combine(type, isKey ? (int)keyCode : mousePosition.GetHashCode());
 }

@@ -9,7 +9,7 @@ public static class GUI
     public static bool enabled = true;
     public static int depth;
     public static GUISkin skin = new GUISkin();
-    static readonly Stack<Vector2> m_groups = new Stack<Vector2>();
+    static readonly Stack<Vector2> s_groups = new Stack<Vector2>();
 
     public static void Box(Rect position, string text, GUIStyle style = null) => Record("Box", position, text);
 
@@ -39,13 +39,13 @@ public static class GUI
 
     public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) => Record("Texture", position, image?.name);
 
-    public static void BeginGroup(Rect position) => m_groups.Push(Absolute(position).position);
+    public static void BeginGroup(Rect position) => s_groups.Push(Absolute(position).position);
 
-    public static void EndGroup() => m_groups.Pop();
+    public static void EndGroup() => s_groups.Pop();
 
     static Rect Absolute(Rect rect)
     {
-        m_groups.TryPeek(out Vector2 offset);
+        s_groups.TryPeek(out Vector2 offset);
         return rect with { x = rect.x + offset.x, y = rect.y + offset.y };
     }
 
@@ -84,6 +84,6 @@ public static class GUI
         color = Color.white;
         enabled = true;
         GUI.depth = depth;
-        m_groups.Clear();
+        s_groups.Clear();
     }
 }

@@ -24,7 +24,7 @@ public sealed class GameObject : Object
         this.name = name;
         transform = new Transform { m_gameObject = this };
         m_components.Add(transform);
-        Host.m_objects.Add(this);
+        Host.s_objects.Add(this);
     }
 
     internal bool IsPrefab => m_prefab || transform.parent != null && transform.parent.gameObject.IsPrefab;

@@ -22,9 +22,10 @@ public static class Host
     public static List<DrawnControl> Drawn = new List<DrawnControl>();
     public static List<string> Log = new List<string>();
     public static bool QuitRequested;
-    internal static readonly List<GameObject> m_objects = new List<GameObject>();
-    internal static readonly List<Coroutine> m_coroutines = new List<Coroutine>();
-    static readonly Dictionary<(Type, string), MethodInfo> m_methods = new Dictionary<(Type, string), MethodInfo>();
+    internal static readonly List<GameObject> s_objects = new List<GameObject>();
+    internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
+    static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
+    static Collider s_pressed;
 
     public static GameObject Prefab(string name) => new GameObject(name) { m_prefab = true };
 
@@ -50,6 +51,10 @@ public static class Host
                 }
             }
         }
+        if (input != null && input.isMouse)
+        {
+            MouseOnColliders(input);
+        }
         foreach (MonoBehaviour behaviour in Behaviours())
         {
             if (behaviour.m_started && behaviour.enabled && behaviour)
@@ -57,13 +62,13 @@ public static class Host
                 Invoke(behaviour, "Update");
             }
         }
-        foreach (Coroutine coroutine in m_coroutines.ToList())
+        foreach (Coroutine coroutine in s_coroutines.ToList())
         {
             if (!coroutine.m_owner)
             {
-                m_coroutines.Remove(coroutine);
+                s_coroutines.Remove(coroutine);
             }
-            else if (m_coroutines.Contains(coroutine) && !coroutine.Waiting)
+            else if (s_coroutines.Contains(coroutine) && !coroutine.Waiting)
             {
                 coroutine.Step();
             }
@@ -81,10 +86,10 @@ public static class Host
         Event.current = new Event { type = EventType.Repaint, mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) };
         Enumerable.Reverse(ByDepth()).ToList().ForEach(OnGUI);
         Sweep();
-        string level = Application.m_pendingLevel;
+        string level = Application.s_pendingLevel;
         if (level != null)
         {
-            Application.m_pendingLevel = null;
+            Application.s_pendingLevel = null;
             Scene().FindAll(g => g.transform.parent == null && !g.m_kept).ForEach(Object.Destroy);
             Sweep();
             Application.loadedLevelName = level;
@@ -96,25 +101,26 @@ public static class Host
 
     public static void Reset()
     {
-        m_objects.ForEach(Object.Destroy);
-        m_objects.Clear();
-        m_coroutines.Clear();
+        s_objects.ForEach(Object.Destroy);
+        s_objects.Clear();
+        s_coroutines.Clear();
         Drawn.Clear();
         Log.Clear();
         QuitRequested = false;
         Event.current = null;
         GUI.Reset(0);
         GUI.skin = new GUISkin();
-        PlayerPrefs.m_values = null;
-        Application.m_pendingLevel = null;
+        PlayerPrefs.s_values = null;
+        Application.s_pendingLevel = null;
         Application.loadedLevelName = "";
         Application.loadedLevel = 0;
         Time.frameCount = 0;
         AudioListener.volume = 1;
         Input.mousePosition = Vector3.zero;
+        s_pressed = null;
     }
 
-    internal static List<GameObject> Scene() => m_objects.FindAll(g => !g.m_destroyed && !g.IsPrefab);
+    internal static List<GameObject> Scene() => s_objects.FindAll(g => !g.m_destroyed && !g.IsPrefab);
 
     internal static void Print(string line)
     {
@@ -124,13 +130,13 @@ public static class Host
 
     internal static MethodInfo Method(Type type, string name)
     {
-        if (!m_methods.TryGetValue((type, name), out MethodInfo method))
+        if (!s_methods.TryGetValue((type, name), out MethodInfo method))
         {
             for (Type t = type; t != null && method == null; t = t.BaseType)
             {
                 method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == name && m.GetParameters().Length < 2);
             }
-            m_methods[(type, name)] = method;
+            s_methods[(type, name)] = method;
         }
         return method;
     }
@@ -163,9 +169,27 @@ public static class Host
         }
     }
 
+    // A mouse-up sends OnMouseUpAsButton to the object whose collider held both the mouse-down and the mouse-up.
+    static void MouseOnColliders(Event input)
+    {
+        Collider under = Scene().SelectMany(g => g.m_components).OfType<Collider>().FirstOrDefault(c => c && c.ScreenRect.Contains(input.mousePosition));
+        if (input.type == EventType.MouseDown)
+        {
+            s_pressed = under;
+        }
+        else if (input.type == EventType.MouseUp)
+        {
+            if (under && under == s_pressed)
+            {
+                under.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+            }
+            s_pressed = null;
+        }
+    }
+
     static void Sweep()
     {
-        foreach (GameObject gameObject in m_objects)
+        foreach (GameObject gameObject in s_objects)
         {
             gameObject.m_components.RemoveAll(c => c.m_destroyed);
             if (gameObject.m_destroyed)
@@ -173,6 +197,6 @@ public static class Host
                 gameObject.transform.parent?.m_children.Remove(gameObject.transform);
             }
         }
-        m_objects.RemoveAll(g => g.m_destroyed);
+        s_objects.RemoveAll(g => g.m_destroyed);
     }
 }

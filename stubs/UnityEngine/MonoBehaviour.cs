@@ -11,7 +11,7 @@ public class MonoBehaviour : Behaviour
     public Coroutine StartCoroutine(IEnumerator routine)
     {
         var coroutine = new Coroutine { m_owner = this, m_routine = routine };
-        Host.m_coroutines.Add(coroutine);
+        Host.s_coroutines.Add(coroutine);
         coroutine.Step();
         return coroutine;
     }
@@ -22,9 +22,8 @@ public sealed class Coroutine
     internal MonoBehaviour m_owner;
     internal IEnumerator m_routine;
     internal int m_frame;
-    internal bool m_done;
 
-    internal bool Waiting => m_frame == Time.frameCount || m_routine.Current is WWW www && !www.isDone || m_routine.Current is Coroutine inner && !inner.m_done;
+    internal bool Waiting => m_frame == Time.frameCount || m_routine.Current is WWW www && !www.isDone;
 
     internal void Step()
     {
@@ -41,8 +40,7 @@ public sealed class Coroutine
         }
         if (!more)
         {
-            m_done = true;
-            Host.m_coroutines.Remove(this);
+            Host.s_coroutines.Remove(this);
         }
     }
 }

@@ -72,7 +72,7 @@ public class Object
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
+                if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !typeof(Delegate).IsAssignableFrom(field.FieldType))
                 {
                     field.SetValue(to, Copy(field.GetValue(from), map));
                 }
@@ -123,8 +123,6 @@ public class Object
     public static void DontDestroyOnLoad(Object target) => Owner(target).m_kept = true;
 
     public static Object[] FindSceneObjectsOfType(Type type) => Host.Scene().SelectMany(g => g.m_components.Prepend<Object>(g)).Where(o => o && type.IsInstanceOfType(o)).ToArray();
-
-    public static Object FindObjectOfType(Type type) => FindSceneObjectsOfType(type).FirstOrDefault();
 
     static GameObject Owner(Object o) => o as GameObject ?? ((Component)o).gameObject;
 }

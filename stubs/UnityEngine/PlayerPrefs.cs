@@ -10,9 +10,9 @@ namespace UnityEngine;
 public static class PlayerPrefs
 {
     const string FileName = "PlayerPrefs.txt";
-    internal static Dictionary<string, string> m_values;
+    internal static Dictionary<string, string> s_values;
 
-    static Dictionary<string, string> Values => m_values ??= File.Exists(FileName) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FileName)) : new Dictionary<string, string>();
+    static Dictionary<string, string> Values => s_values ??= File.Exists(FileName) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FileName)) : new Dictionary<string, string>();
 
     static T Get<T>(string key, T defaultValue) where T : IParsable<T> => Values.TryGetValue(key, out string text) && T.TryParse(text, CultureInfo.InvariantCulture, out T value) ? value : defaultValue;
 
@@ -35,12 +35,6 @@ public static class PlayerPrefs
     public static void SetFloat(string key, float value) => Set(key, value);
 
     public static bool HasKey(string key) => Values.ContainsKey(key);
-
-    public static void DeleteAll()
-    {
-        Values.Clear();
-        Save();
-    }
 
     public static void Save() => File.WriteAllText(FileName, JsonSerializer.Serialize(Values));
 }

@@ -15,7 +15,5 @@ public record struct Rect(float x, float y, float width, float height)
 
     public bool Contains(Vector2 point) => point.x >= x && point.x < xMax && point.y >= y && point.y < yMax;
 
-    public bool Contains(Vector3 point) => Contains((Vector2)point);
-
     public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
 }

@@ -9,9 +9,5 @@ public record struct Vector3(float x, float y, float z)
 
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 
-    public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
-
     public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 }
