@@ -36,7 +36,7 @@ public class DungeonResultsUI : UIDialog
         GUI.Box(OptionsArea, string.Empty);
         // The OK button is centred horizontally and placed one spacing above the bottom of the
         // options area.
-        float x = OptionsArea.x + (OptionsArea.width - (GameUI.ButtonSpacing + GameUI.ButtonWidth)) * 0.5f;
+        float x = OptionsArea.x + (OptionsArea.width - GameUI.ButtonWidth) * 0.5f;
         float y = (OptionsArea.y + OptionsArea.height) - GameUI.ButtonSpacing - GameUI.ButtonHeight;
         if (GameUI.Button(x, y, GameUI.OkButton))
         {

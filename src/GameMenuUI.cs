@@ -109,7 +109,8 @@ public class GameMenuUI : UIDialog
                 case "Keyboard":
                     UIManager.ShowDialog(KeyboardConfig);
                     // Returns early so nothing more is drawn this pass after the keyboard dialog
-                    // opens.
+                    // opens; the group is closed first.
+                    GameUI.EndGroup();
                     return;
 
                 case "Save":

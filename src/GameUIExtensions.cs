@@ -606,7 +606,7 @@ public class GameUIEx : MonoBehaviour
         Rect baseArea = GuiBoxBorder.Remove(baseAreaFull);
 
         // Anything outside the full rect, or past the last column, gives -1.
-        if (mousePos.x < baseAreaFull.x || mousePos.x > baseAreaFull.xMax)
+        if (mousePos.x < baseAreaFull.x || mousePos.x > baseAreaFull.xMax || mousePos.y < baseAreaFull.y || mousePos.y > baseAreaFull.yMax)
             return -1;
 
         float currentX = baseArea.x + Padding;

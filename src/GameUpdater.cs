@@ -10,17 +10,17 @@ public class GameUpdater : MonoBehaviour {
    public UIDialog VersionUpdateDialog;
 
 
-   private bool m_versionChecked = false;
+   private static bool s_versionChecked = false;
    private string m_fullUrl;
    private string m_patchFile;
    private string m_patchInfo;
 
    IEnumerator Start() {
-      if (m_versionChecked) {
+      if (s_versionChecked) {
          GameObject.Destroy(gameObject);
          yield break;
       }
-      m_versionChecked = true;
+      s_versionChecked = true;
 
 
       string platformVersionUrl = VersionURL;
@@ -28,6 +28,10 @@ public class GameUpdater : MonoBehaviour {
       var versionURL = new WWW(platformVersionUrl);
 
       yield return versionURL;
+      if (!string.IsNullOrEmpty(versionURL.error)) {
+         GameObject.Destroy(gameObject);
+         yield break;
+      }
 
       string[] versionText = versionURL.text.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -85,6 +89,12 @@ public class GameUpdater : MonoBehaviour {
       while (!www.isDone) {
          dialog.Text = "Download " + ((int)(www.progress * 100)).ToString() + "% Complete\n\n" + m_patchInfo;
          yield return null;
+      }
+
+      if (!string.IsNullOrEmpty(www.error)) {
+         dialog.Text = "Download Failed\n\n" + www.error;
+         dialog.Buttons[0].Options = GameUI.ButtonOptions.Normal;
+         yield break;
       }
 
       string patchFolder = string.Empty;

@@ -135,7 +135,7 @@ public class MissionManager : MonoBehaviour
 		{
 			return string.Format("Find the Artifact");
 		}
-		if(CurrentMission == MissionType.Clear)
+		if(CurrentMission == MissionType.Clear || CurrentMission == MissionType.ClearMini)
 		{
 			return string.Format("{0} Monsters Left", Dungeon.Instance.GetMonsterCount());
 		}

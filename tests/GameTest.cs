@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test runs in its own temp working folder, with the engine and the game's statics reset.
+// Each test runs in its own temp working folder (also its HOME), with the engine and the game's statics reset.
 public abstract class GameTest : IDisposable
 {
     private readonly string m_oldFolder = Environment.CurrentDirectory;
@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
     {
         Directory.CreateDirectory(Folder);
         Environment.CurrentDirectory = Folder;
+        Environment.SetEnvironmentVariable("HOME", Folder);
         Host.Reset();
         MessageLog.ClearMessages();
         SaveLoadXml.CurrentLoadingVersion = SaveData.Version;

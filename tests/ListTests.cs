@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -123,6 +124,7 @@ public class ListTests : GameTest
         Assert.Equal(string.Empty, GameUIEx.GetTreasureDescription(new TownResources(), null, 0));
         var columns = new[] { new HeaderColumn { Width = 30 }, new HeaderColumn { Width = 40 } };
         Assert.Equal(new[] { -1, 0, 1, -1 }, new[] { 5, 45, 50, 90 }.Select(x => GameUIEx.GetHeaderIndex(new Rect(10, 10, 100, 50), columns, new Vector2(x, 20))));
+        Assert.Equal(-1, GameUIEx.GetHeaderIndex(new Rect(10, 10, 100, 50), columns, new Vector2(45, 70)));
         StartMainMenu();
         string clicked = null;
         Show(() => GameUIEx.ButtonStrip(new Rect(60, 190, 200, 40), new[] { "A", "B", "C" }.Select(n => GameUI.CreateButtonInfo(n, IconTypes.None)), b => clicked = b.Name));
@@ -139,6 +141,7 @@ public class ListTests : GameTest
         File.WriteAllText(server + "version_win.txt", version + "\nfile://" + server + "\npatch.zip\nFixes\nMore maps\n");
         File.WriteAllBytes(server + "patch.zip", new byte[] { 1, 2, 3 });
         Environment.SetEnvironmentVariable("UPDATE_URL", "file://" + server);
+        typeof(GameUpdater).GetField("s_versionChecked", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         StartMainMenu();
         Environment.SetEnvironmentVariable("UPDATE_URL", null);
         return GameObject.Find("GameUpdater");
@@ -161,25 +164,29 @@ public class ListTests : GameTest
     [Fact]
     public void UpdaterDownloadsPatchThenClosesDialogWhenPatcherFails()
     {
-        string home = Environment.GetEnvironmentVariable("HOME");
-        Environment.SetEnvironmentVariable("HOME", Folder + "/home");
-        try
-        {
-            StartUpdater("1.1");
-            Until(() => Control("Label", "Update Avaialable") != null);
-            Assert.NotNull(Control("Label", "A new version is available.\n\nCurrent Version 1.0\nNew Version     1.1\n\nDo you wish to download?\n\nFixes\nMore maps"));
-            ClickOn("Button", "Ok");
-            Until(() => Control("Label", "Download Complete\n\nClick to begin patching...") != null);
-            string patch = Directory.GetFiles(Folder, "patch.zip", SearchOption.AllDirectories).Single(f => !f.Contains("server"));
-            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(patch));
-            ClickOn("Button", "Ok");
-            Assert.False(Host.QuitRequested);
-            Assert.False(DialogShown());
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("HOME", home);
-        }
+        StartUpdater("1.1");
+        Until(() => Control("Label", "Update Avaialable") != null);
+        Assert.NotNull(Control("Label", "A new version is available.\n\nCurrent Version 1.0\nNew Version     1.1\n\nDo you wish to download?\n\nFixes\nMore maps"));
+        ClickOn("Button", "Ok");
+        Until(() => Control("Label", "Download Complete\n\nClick to begin patching...") != null);
+        string patch = Directory.GetFiles(Folder, "patch.zip", SearchOption.AllDirectories).Single(f => !f.Contains("server"));
+        Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(patch));
+        ClickOn("Button", "Ok");
+        Assert.False(Host.QuitRequested);
+        Assert.False(DialogShown());
+    }
+
+    [Fact]
+    public void UpdaterReportsAFailedDownloadAndWritesNoPatch()
+    {
+        StartUpdater("1.1");
+        File.Delete(Path.Combine(Folder, "server", "patch.zip"));
+        Until(() => Control("Label", "Update Avaialable") != null);
+        ClickOn("Button", "Ok");
+        Until(() => Host.Drawn.Any(c => c.Kind == "Label" && c.Text.StartsWith("Download Failed")));
+        Assert.Empty(Directory.GetFiles(Folder, "patch.zip", SearchOption.AllDirectories));
+        ClickOn("Button", "Ok");
+        Assert.False(DialogShown());
     }
 
     [Fact]

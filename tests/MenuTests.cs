@@ -51,12 +51,17 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void SettingsButtonOpensTheDialogAndAfterOkTheMenuAnswers()
+    public void SettingsButtonOpensTheDialogWithKeyboardAndAfterOkTheMenuAnswers()
     {
         StartMainMenu();
         OpenSettings();
         Assert.NotNull(Control("Label", "Settings"));
         Assert.Null(Control("Button", "Game Settings"));
+        ClickOn("Button", "Keyboard");
+        Rect bug = Control("Button", "Bug").Rect;
+        Host.Frame(new Event { type = EventType.MouseDrag, mousePosition = new Vector2(bug.x + 4, bug.y + 4) });
+        Assert.NotNull(Control("Box", "Send Bug Report"));
+        Host.Click(160, 190);
         ClickOn("Button", "Ok");
         Host.Click(150, 105);
         Assert.NotNull(Control("Button", "Empty Slot"));

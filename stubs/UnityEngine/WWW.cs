@@ -28,6 +28,8 @@ public class WWW
 
     public string text => Encoding.UTF8.GetString(bytes);
 
+    public string error => m_task.IsFaulted ? m_task.Exception.InnerException.Message : null;
+
     async Task<byte[]> Download(string url)
     {
         Stream source;
