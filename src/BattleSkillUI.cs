@@ -89,12 +89,12 @@ public class BattleSkillUI : BattleMenuUI<Skill>
         {
             var i = Executor.Party.Members.IndexOf(Executor);
             // Two profiles per row: member index 3 is row 1, column 1.
-            var _r = i / 2;
-            var _c = i % 2;
+            var row = i / 2;
+            var column = i % 2;
             // Left column sits at OffsetX. The right column sits at 320 - BattleProfileWidth -
             // OffsetX.
-            var x = _c * (320f - GameUI.BattleProfileWidth) + GameUI.BattleProfileOffsetX * (1 - _c * 2);
-            var y = GameUI.BattleProfileHeight * _r + GameUI.BattleProfileOffsetY;
+            var x = column * (320f - GameUI.BattleProfileWidth) + GameUI.BattleProfileOffsetX * (1 - column * 2);
+            var y = GameUI.BattleProfileHeight * row + GameUI.BattleProfileOffsetY;
             var mp = Executor.Stats.MP;
             // MP is lowered only to draw the remaining-mana preview. It must be restored right
             // after drawing.

@@ -120,22 +120,22 @@ public class DebugUI : MonoBehaviour
             {
                 // The party stays null if no player HUD is enabled, and every button below reads
                 // it.
-                Party from = null;
+                Party party = null;
                 // The party may have changed
                 foreach (Transform trans in Dungeon.Instance.Players)
                 {
                     PlayerHud h = trans.GetComponent<PlayerHud>();
                     if (h.enabled)
                     {
-                        from = h.Party;
+                        party = h.Party;
                     }
                 }
 
                 if (GUI.Button(new Rect(xc, y, 48, 24), "Heal"))
                 {
-                    foreach (Creature creature in from.ActiveMembers)
+                    foreach (Creature creature in party.ActiveMembers)
                     {
-                        bool wasAlive = creature.Status != CreatureStatus.Alive;
+                        bool wasDead = creature.Status != CreatureStatus.Alive;
                         // A negative amount to Damage heals by the missing HP, so HP 30 of 100
                         // heals 70.
                         creature.Damage(-(creature.Stats.MaxHP - creature.Stats.HP), DamageTypes.Light);
@@ -143,7 +143,7 @@ public class DebugUI : MonoBehaviour
                         // The creature is only added back to the battle when the battle manager is
                         // running.
                         BattleManager battleManager = GameObject.Find("AdventureManager").GetComponent<BattleManager>();
-                        if (wasAlive && battleManager.enabled)
+                        if (wasDead && battleManager.enabled)
                         {
                             battleManager.AddCreatureToBattle(creature, true, 0);
                         }
@@ -153,7 +153,7 @@ public class DebugUI : MonoBehaviour
 
                 if (GUI.Button(new Rect(xc, y, 48, 24), "MP"))
                 {
-                    foreach (Creature creature in from.ActiveMembers)
+                    foreach (Creature creature in party.ActiveMembers)
                     {
                         creature.Stats.MP = creature.Stats.MaxMP;
                     }
@@ -162,7 +162,7 @@ public class DebugUI : MonoBehaviour
 
                 if (GUI.Button(new Rect(xc, y, 48, 24), "Lv Up"))
                 {
-                    foreach (Character character in from.ActiveMembers)
+                    foreach (Character character in party.ActiveMembers)
                     {
                         character.LevelUp(null);
                     }
@@ -180,7 +180,7 @@ public class DebugUI : MonoBehaviour
                 if (GUI.Button(new Rect(xc, y, 48, 24), "Kill"))
                 {
                     // First() throws if no party member is alive.
-                    Creature creature = from.LivingMembers.First();
+                    Creature creature = party.LivingMembers.First();
                     creature.Damage(9999, DamageTypes.Neutral);
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
@@ -201,8 +201,8 @@ public class DebugUI : MonoBehaviour
 
                     // Only the monsters on the floor the active player stands on are removed.
                     int floor = Dungeon.Instance.GetTowerFloorIndex(target.position);
-                    Transform transform = Dungeon.Instance.GetMonsters(floor);
-                    foreach (Transform child in transform)
+                    Transform monsters = Dungeon.Instance.GetMonsters(floor);
+                    foreach (Transform child in monsters)
                     {
                         Destroy(child.gameObject);
                     }
@@ -216,8 +216,8 @@ public class DebugUI : MonoBehaviour
                     int num = Dungeon.Instance.NumFloors * Dungeon.Instance.NumTowers;
                     for (int i = 0; i < num; ++i)
                     {
-                        Transform transform = Dungeon.Instance.GetMonsters(i);
-                        foreach (Transform child in transform)
+                        Transform monsters = Dungeon.Instance.GetMonsters(i);
+                        foreach (Transform child in monsters)
                         {
                             Destroy(child.gameObject);
                         }

@@ -305,12 +305,12 @@ public class GameUIEx : MonoBehaviour
         // becomes the scroll bar maximum.
         for (int i = inventory.Count() - 1; i >= 0; i--)
         {
-            float pos1 = 0;
+            float rowsHeight = 0;
             for (int j = i; j < inventory.Count(); j++)
             {
-                pos1 += itemHeights[j];
+                rowsHeight += itemHeights[j];
             }
-            if (pos1 > totalHeight)
+            if (rowsHeight > totalHeight)
                 break;
 
             lastFirstItem = i;
@@ -509,17 +509,17 @@ public class GameUIEx : MonoBehaviour
         Rect sliderBackArea = new Rect(rect.x, upButtonRect.yMax, rect.width, rect.height - upButtonRect.height - downButtonRect.height);
 
         float thumbMargin = VerticalScrollbarThumbStyle.border.vertical - VerticalScrollbarThumbStyle.overflow.vertical;
-        float extMax = (sliderBackArea.height - 4);
-        float extremeHigh = (sliderBackArea.width - 2);
+        float maxThumbHeight = (sliderBackArea.height - 4);
+        float thumbWidth = (sliderBackArea.width - 2);
         // The track is divided into lastItem + 1 steps. Example: a 104 px track gives 100 px of
         // travel; with lastItem 4 that is 20 px per step, which is both the thumb height and how
         // far one step moves it.
         float realThumbTravelHeight = (sliderBackArea.height - 4) / (lastItem + 1);
         // The thumb is kept at least as tall as its style's borders and no taller than the track.
-        float thumbHeight = Mathf.Clamp(realThumbTravelHeight, thumbMargin, extMax);
+        float thumbHeight = Mathf.Clamp(realThumbTravelHeight, thumbMargin, maxThumbHeight);
         float thumbTravel = firstItem * realThumbTravelHeight;
 
-        Rect thumbRect = new Rect(sliderBackArea.x, sliderBackArea.y + 1 + thumbTravel, extremeHigh, thumbHeight);
+        Rect thumbRect = new Rect(sliderBackArea.x, sliderBackArea.y + 1 + thumbTravel, thumbWidth, thumbHeight);
 
         // Up button pressed?
         if (GUI.Button(upButtonRect, string.Empty, VerticalScrollbarUpButton))

@@ -25,15 +25,15 @@ public class GameUpdater : MonoBehaviour {
 
       string platformVersionUrl = VersionURL;
       platformVersionUrl += "version_win.txt";
-      var versionURL = new WWW(platformVersionUrl);
+      var versionRequest = new WWW(platformVersionUrl);
 
-      yield return versionURL;
-      if (!string.IsNullOrEmpty(versionURL.error)) {
+      yield return versionRequest;
+      if (!string.IsNullOrEmpty(versionRequest.error)) {
          GameObject.Destroy(gameObject);
          yield break;
       }
 
-      string[] versionText = versionURL.text.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+      string[] versionText = versionRequest.text.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
       string version = versionText[0].Trim();
       string baseUrl = versionText[1].Trim();

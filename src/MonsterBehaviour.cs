@@ -13,12 +13,12 @@ public class MonsterBehaviour : ScriptableObject
     public bool ConditionsSatisfied(Creature self, List<Creature> allies, List<Creature> enemies)
     {
         // Conditions receive a list holding only this creature as their first argument.
-        var all = new List<Creature>();
-        all.Add(self);
+        var selfList = new List<Creature>();
+        selfList.Add(self);
         var result = true;
         foreach (var c in Conditions)
         {
-            var satisfied = c.Satisfied(all, allies, enemies);
+            var satisfied = c.Satisfied(selfList, allies, enemies);
             Debug.Log("Condition " + c.ToString() + " " + (satisfied ? "Satisfied" : "Not Satisfied"));
             // Every condition is evaluated and logged, even after one has failed.
             result = result && satisfied;

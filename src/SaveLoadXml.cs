@@ -260,8 +260,8 @@ public class SaveLoadXml
                 {
                     // A file without a "V:" header is treated as version 9, which is below 15, so
                     // it loads into world mode.
-                    const int NEW_VERSION = 9;
-                    CurrentLoadingVersion = NEW_VERSION;
+                    const int UNKNOWN_VERSION = 9;
+                    CurrentLoadingVersion = UNKNOWN_VERSION;
                     Debug.Log("Save Game Version Unknown, Assume " + CurrentLoadingVersion);
                 }
 
