@@ -45,19 +45,19 @@ public class DebugUI : MonoBehaviour
 
             if (Game.CurrentMode == GameMode.World)
             {
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Gold"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Gold"))
                 {
                     Game.World.Resources.Gold += 5000;
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Crystal"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Crystal"))
                 {
                     Game.World.Resources.Crystal += 100;
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Ally"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Ally"))
                 {
                     foreach (Town town in Game.World.Towns)
                     {
@@ -73,7 +73,7 @@ public class DebugUI : MonoBehaviour
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Lv Up"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Lv Up"))
                 {
                     foreach (WorldParty worldParty in Game.World.Parties)
                     {
@@ -85,17 +85,17 @@ public class DebugUI : MonoBehaviour
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Fame"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Fame"))
                 {
                     Game.AddFame(1000);
                 }
-                if (GUI.Button(new Rect(xc + 64, y, 48, 24), "Fame 10"))
+                if (GUI.Button(new Rect(xc + 64, y, 48, GameUI.ButtonHeight), "Fame 10"))
                 {
                     Game.AddFame(10000);
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Reveal"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Reveal"))
                 {
                     if (Game.World != null)
                     {
@@ -108,7 +108,7 @@ public class DebugUI : MonoBehaviour
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Show"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Show"))
                 {
                     // This needs a scene object named exactly "World Renderer" that has a
                     // HexTileRenderer.
@@ -131,7 +131,7 @@ public class DebugUI : MonoBehaviour
                     }
                 }
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Heal"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Heal"))
                 {
                     foreach (Creature creature in party.ActiveMembers)
                     {
@@ -151,7 +151,7 @@ public class DebugUI : MonoBehaviour
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "MP"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "MP"))
                 {
                     foreach (Creature creature in party.ActiveMembers)
                     {
@@ -160,7 +160,7 @@ public class DebugUI : MonoBehaviour
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Lv Up"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Lv Up"))
                 {
                     foreach (Character character in party.ActiveMembers)
                     {
@@ -169,7 +169,7 @@ public class DebugUI : MonoBehaviour
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "XP"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "XP"))
                 {
                     TurnManager turnManager = GameObject.Find("AdventureManager").GetComponent<TurnManager>();
                     // The reward goes through the normal reward display, 1000 XP at a time.
@@ -177,7 +177,7 @@ public class DebugUI : MonoBehaviour
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Kill"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Kill"))
                 {
                     // First() throws if no party member is alive.
                     Creature creature = party.LivingMembers.First();
@@ -185,7 +185,7 @@ public class DebugUI : MonoBehaviour
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Clear"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Clear"))
                 {
                     Transform target = null;
 
@@ -209,7 +209,7 @@ public class DebugUI : MonoBehaviour
                 }
                 y += GameUI.ButtonSpacing + GameUI.ButtonHeight;
 
-                if (GUI.Button(new Rect(xc, y, 48, 24), "Clear All"))
+                if (GUI.Button(new Rect(xc, y, 48, GameUI.ButtonHeight), "Clear All"))
                 {
                     // Monster groups are indexed over every floor of every tower, for example 5
                     // floors and 3 towers give indices 0 to 14.

@@ -78,9 +78,9 @@ public class GameMenuUI : UIDialog
         y += inc;
 
         // Movement speed
-        GameUI.Label(8, 88, "Speed");
+        GameUI.Label(8, y, "Speed");
         // Range 0.5 to 4.
-        FlowController.MovementSpeed = GUI.HorizontalSlider(new Rect(64, 90, rect.width - 80, 16), FlowController.MovementSpeed, 0.5f, 4f);
+        FlowController.MovementSpeed = GUI.HorizontalSlider(new Rect(64, y + 2, rect.width - 80, 16), FlowController.MovementSpeed, 0.5f, 4f);
         PlayerPrefs.SetFloat("MovementSpeed", FlowController.MovementSpeed);
 
         // Toggle tutorial
@@ -143,7 +143,7 @@ public class GameMenuUI : UIDialog
                 break;
                 }
             }
-            btnX += GameUI.ButtonHeight + GameUI.ButtonSpacing;
+            btnX += GameUI.ButtonWidth + GameUI.ButtonSpacing;
         }
 
         // Ok only closes the menu when a caller listens to OnDone.
