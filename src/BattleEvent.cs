@@ -48,7 +48,7 @@ public class BattleEventDamage : BattleEventTargeted
 			// negated, so -12 applied reads "heals 12 HP".
 			if(Damage < 0 && actualDamage < 0)
 			{
-				if(target as Character != null)
+				if(target is Character)
 				{
 					TutorialManager.SetState("CharacterHealed", true);
 				}
@@ -86,7 +86,7 @@ public class BattleEventDamage : BattleEventTargeted
 			// reported on the same pass.
 			if(target.Status != CreatureStatus.Alive)
 			{
-				if(target as Monster != null)
+				if(target is Monster)
 				{
 					MessageLog.AddMessage(string.Format("{0} was defeated!", target.Name), Color.yellow);
 				}

@@ -11,7 +11,7 @@ public class BattleItemUI : BattleMenuUI<Item>
 		base.Start();
 		m_items = new List<Item>();
 		// Only usable items whose skill type shares a flag bit with ItemFilter are listed.
-		var filteredItems = from i in Game.Inventory where i as UsableItem != null && 0 != ((i as UsableItem).Skill.Type & ItemFilter) select i;
+		var filteredItems = from i in Game.Inventory where i is UsableItem && 0 != ((i as UsableItem).Skill.Type & ItemFilter) select i;
 		m_items = filteredItems.ToList();
 	}
 

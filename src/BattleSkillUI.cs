@@ -37,8 +37,7 @@ public class BattleSkillUI : BattleMenuUI<Skill>
             return '0';
         if (index > 9 && index < 36)
         {
-            char c = (char)('A' + (index - 10));
-            return c;
+            return (char)('A' + (index - 10));
         }
         return '\0';
     }

@@ -115,9 +115,7 @@ public class DirectDamageSkill : Skill
 				continue;
 			}
 			var range = GetDamageRange(executor, skillLevel);
-			int min = range.X;
-			int max = range.Y;
-			int damage = MyRandom.Range(min, max);
+			int damage = MyRandom.Range(range.X, range.Y);
 
 			Debug.Log(string.Format("{0} Dmg ({1}:{2}-{3})", Name, damage, range.X, range.Y));
 			// With a manager the damage is only queued as an event. Logging, the tutorial flag and

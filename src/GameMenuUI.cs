@@ -35,7 +35,7 @@ public class GameMenuUI : UIDialog
         // clear mission.
         if (null != adventureManager)
         {
-            var missionManager = GameObject.Find("AdventureManager").GetComponent<MissionManager>();
+            var missionManager = adventureManager.GetComponent<MissionManager>();
             SaveLoadEnabled = missionManager.CurrentMission != MissionType.ClearMini;
         }
         else

@@ -196,7 +196,7 @@ public class GameUIEx : MonoBehaviour
 
         bool showColumns = columns.Any(clm => !clm.HideName);
         // Inactive still draws the list but ignores clicks and leaves firstItem alone.
-        bool allowClicks = (0 == ((int)options & (int)ListOptions.Inactive));
+        bool allowClicks = (0 == (options & ListOptions.Inactive));
 
         // Before we draw anything, let's figure out what may or may not be visible based on the list contents we have
 
@@ -323,8 +323,8 @@ public class GameUIEx : MonoBehaviour
         bool hideScrollBar = false;
         // Hides the bar when every row fits and AutoHideScrollBar is not set; NoScrollBar always
         // hides it.
-        hideScrollBar |= (inventory.Count() <= maxItems && 0 == ((int)options & (int)ListOptions.AutoHideScrollBar));
-        hideScrollBar |= (0 != ((int)options & (int)ListOptions.NoScrollBar));
+        hideScrollBar |= (inventory.Count() <= maxItems && 0 == (options & ListOptions.AutoHideScrollBar));
+        hideScrollBar |= (0 != (options & ListOptions.NoScrollBar));
 
         // Now we have finished our prep work, let's actually draw things
         Rect backArea = baseAreaFull;
@@ -681,8 +681,6 @@ public class GameUIEx : MonoBehaviour
         GUI.Box(baseAreaFull, string.Empty);
 
         int buttonCount = buttons.Count();
-        // Divides by zero when buttons is empty.
-        float availableSlotWidth = baseArea.width / buttonCount;
 
         float marginWidth = ((buttonCount - 1) * GameUI.ButtonSpacing);
         float allButtonsWidth = (buttonCount * GameUI.ButtonWidth);

@@ -97,9 +97,7 @@ public class GameUpdater : MonoBehaviour {
          yield break;
       }
 
-      string patchFolder = string.Empty;
-
-      patchFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "\\hobl";
+      string patchFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "\\hobl";
       Directory.CreateDirectory(patchFolder);
       string file = System.IO.Path.Combine(patchFolder, System.IO.Path.GetFileName(m_patchFile));
       using (BinaryWriter writer = new BinaryWriter(File.Open(file, FileMode.Create))) {

@@ -154,15 +154,13 @@ public class MainMenu : MonoBehaviour
         // Sprites are hidden by moving them far back on Z instead of deactivating them; ShowButton
         // puts them back at Z 100.
         Vector3 p = t.localPosition;
-        Vector3 np = new Vector3(p.x, p.y, -5000);
-        t.localPosition = np;
+        t.localPosition = new Vector3(p.x, p.y, -5000);
     }
 
     private void ShowButton(Transform t)
     {
         Vector3 p = t.localPosition;
-        Vector3 np = new Vector3(p.x, p.y, 100);
-        t.localPosition = np;
+        t.localPosition = new Vector3(p.x, p.y, 100);
     }
 
     private List<string> LoadSaveGameInfo( )

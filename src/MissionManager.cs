@@ -133,7 +133,7 @@ public class MissionManager : MonoBehaviour
 		}
 		if(CurrentMission == MissionType.FindArtifact)
 		{
-			return string.Format("Find the Artifact");
+			return "Find the Artifact";
 		}
 		if(CurrentMission == MissionType.Clear || CurrentMission == MissionType.ClearMini)
 		{
@@ -141,11 +141,11 @@ public class MissionManager : MonoBehaviour
 		}
 		if(CurrentMission == MissionType.KillCreature)
 		{
-			return string.Format("Find and Kill the Boss");
+			return "Find and Kill the Boss";
 		}
 		if(CurrentMission == MissionType.Rescue)
 		{
-			return string.Format("Find and Rescue the Target");
+			return "Find and Rescue the Target";
 		}
 		return string.Empty;
 	}
