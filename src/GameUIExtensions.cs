@@ -509,14 +509,14 @@ public class GameUIEx : MonoBehaviour
         Rect sliderBackArea = new Rect(rect.x, upButtonRect.yMax, rect.width, rect.height - upButtonRect.height - downButtonRect.height);
 
         float thumbMargin = VerticalScrollbarThumbStyle.border.vertical - VerticalScrollbarThumbStyle.overflow.vertical;
-        float maxThumbHeight = (sliderBackArea.height - 4);
+        float trackHeight = (sliderBackArea.height - 4);
         float thumbWidth = (sliderBackArea.width - 2);
         // The track is divided into lastItem + 1 steps. Example: a 104 px track gives 100 px of
         // travel; with lastItem 4 that is 20 px per step, which is both the thumb height and how
         // far one step moves it.
-        float realThumbTravelHeight = (sliderBackArea.height - 4) / (lastItem + 1);
+        float realThumbTravelHeight = trackHeight / (lastItem + 1);
         // The thumb is kept at least as tall as its style's borders and no taller than the track.
-        float thumbHeight = Mathf.Clamp(realThumbTravelHeight, thumbMargin, maxThumbHeight);
+        float thumbHeight = Mathf.Clamp(realThumbTravelHeight, thumbMargin, trackHeight);
         float thumbTravel = firstItem * realThumbTravelHeight;
 
         Rect thumbRect = new Rect(sliderBackArea.x, sliderBackArea.y + 1 + thumbTravel, thumbWidth, thumbHeight);
